@@ -34,7 +34,7 @@ public static class Program
 	public static void Run(string line)
 	{
 		var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		var scene = SceneManager.GetActiveScene().name;
+		var scene = SceneManager.GetActiveScene().handle;
 		try
 		{
 			switch (words.FirstOrDefault())
@@ -90,8 +90,11 @@ public static class Program
 		{
 			Console.WriteLine("Cannot read \"" + line + "\". " + Usage);
 		}
-		if (SceneManager.GetActiveScene().name != scene)
-			Console.WriteLine("Scene: " + SceneManager.GetActiveScene().name);
+		if (SceneManager.GetActiveScene().handle == scene)
+			return;
+		// One frame more, so the new scene's scripts have started.
+		Frames(1);
+		Console.WriteLine("Scene: " + SceneManager.GetActiveScene().name);
 	}
 
 	static void Frames(int count)

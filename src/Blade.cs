@@ -158,6 +158,7 @@ public class Blade : MonoBehaviour
                     saveState.maxCombo = CheckForMaxCombo(comboCount);
 
                     comboEnded = true;
+                    StartCoroutine(RemoveComboText(2.0f));
                 }
             }
 
@@ -193,14 +194,14 @@ public class Blade : MonoBehaviour
                             gameObject.transform.position.y, testZposition);
             criticalText.GetComponent<UnityEngine.UI.Text>().text = "Critical! +" + critGain.ToString();
             criticalText.SetActive(true);
-            // With the multiplier on, a crit adds the base gain; off, it adds twice the gain.
+            // A crit adds the gain its text shows; the multiplier doubles it, as in Fruit.AddScore.
             if (saveState.scoreMultiPlierOn)
             {
-                saveState.currentScore += critGain;
+                saveState.currentScore += critGain * 2;
             }
             else
             {
-                saveState.currentScore += critGain * 2;
+                saveState.currentScore += critGain;
             }
             // StopCoroutine with a new enumerator does not stop the running one, so an earlier
             // timer can hide the text early.

@@ -164,7 +164,8 @@ public class GameOver : MonoBehaviour
 
 	/// <summary>
 	/// Applies the bonus rolled in SetTipsAndAdBonusText, so the case numbers must match the texts
-	/// there. Case 1 doubles only the current* counts, not the totals: 40 red becomes 80.
+	/// there. Case 1 doubles the round's current* counts and adds them to the totals as well: 40
+	/// red becomes 80, and the red balance rises by another 40.
 	/// </summary>
 	void HandleAdResult(ShowResult result)
 	{
@@ -177,6 +178,9 @@ public class GameOver : MonoBehaviour
 					saveState.bonusTime = 30;
 					break;
 				case 1:
+					saveState.blueColor += saveState.currentBlueColor;
+					saveState.redColor += saveState.currentRedColor;
+					saveState.yellowColor += saveState.currentYellowColor;
 					saveState.currentBlueColor *= 2;
 					saveState.currentRedColor *= 2;
 					saveState.currentYellowColor *= 2;

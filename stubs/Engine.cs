@@ -95,6 +95,7 @@ namespace UnityEngine
         {
             SceneManager.active = SceneManager.pending;
             SceneManager.pending = -1;
+            SceneManager.loads++;
             foreach (var g in roots.Where(g => !g.keep).ToList())
                 Remove(g);
             var before = roots.ToList();
@@ -378,13 +379,15 @@ namespace UnityEngine.SceneManagement
     {
         public int buildIndex;
         public string name;
+        /// <summary>New at every load, the same scene loaded again included.</summary>
+        public int handle;
     }
 
     /// <summary>The host adds the scenes in build order; a load takes effect at the end of the frame.</summary>
     public static class SceneManager
     {
         internal static List<(string name, Action build)> scenes = new List<(string, Action)>();
-        internal static int active = -1, pending = -1;
+        internal static int active = -1, pending = -1, loads;
 
         public static void AddScene(string name, Action build) => scenes.Add((name, build));
         public static void LoadScene(string sceneName) => pending = scenes.FindIndex(s => s.name == sceneName);
@@ -392,7 +395,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene()
         {
-            return new Scene { buildIndex = active, name = active < 0 ? "" : scenes[active].name };
+            return new Scene { buildIndex = active, name = active < 0 ? "" : scenes[active].name, handle = loads };
         }
     }
 }
