@@ -119,10 +119,17 @@ public static class Program
 		if (camera == null)
 			return;
 		Console.WriteLine("  Camera looks along " + camera.transform.forward);
-		string At(Transform t) => camera.WorldToScreenPoint(t.position) is var p ? $" at ({p.x:0}, {p.y:0})" : "";
 		foreach (var orb in UnityEngine.Object.FindObjectsOfType<Fruit>())
-			Console.WriteLine("  Orb " + orb.name + At(orb.transform));
+			Place("Orb " + orb.name, orb, camera);
 		foreach (var effect in UnityEngine.Object.FindObjectsOfType<RandomColor>().Where(r => r.name.EndsWith("(Clone)")))
-			Console.WriteLine("  Effect " + effect.name + " in " + effect.random + At(effect.transform));
+			Place("Effect " + effect.name + " in " + effect.random, effect, camera);
+	}
+
+	/// <summary>Prints where the object is on the screen; nothing when it is off the screen.</summary>
+	static void Place(string what, Component component, Camera camera)
+	{
+		var p = camera.WorldToScreenPoint(component.transform.position);
+		if (p.x >= 0 && p.x <= Camera.width && p.y >= 0 && p.y <= Camera.height)
+			Console.WriteLine($"  {what} at ({p.x:0}, {p.y:0})");
 	}
 }
