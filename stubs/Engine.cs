@@ -69,8 +69,8 @@ namespace UnityEngine
             Time.realtimeSinceStartup += frame;
             Physics();
             var behaviours = Object.FindObjectsOfType<MonoBehaviour>();
-            foreach (var m in behaviours.Where(m => !m.started))
-                if (m.gameObject.running && !m.started)
+            foreach (var m in behaviours)
+                if (!m.started && m.gameObject.running)
                 {
                     m.started = true;
                     m.Call("Start");
