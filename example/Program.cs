@@ -72,7 +72,7 @@ public static class Program
 					Frames(1);
 					break;
 				case "swipe":
-					var p = words.Skip(1).Select(float.Parse).ToArray();
+					var p = words.Skip(1).Take(5).Select(float.Parse).ToArray();
 					Run($"down {p[0]} {p[1]}");
 					for (int i = 1; i <= p[4]; i++)
 						Run($"move {p[0] + (p[2] - p[0]) * i / p[4]} {p[1] + (p[3] - p[1]) * i / p[4]}");
