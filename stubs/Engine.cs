@@ -152,6 +152,16 @@ namespace UnityEngine
                 Refresh(g, false);
         }
 
+        /// <summary>Makes the change, then sends the lifecycle calls that it causes down the hierarchy.</summary>
+        internal static void Change(GameObject obj, Action change)
+        {
+            var tree = Tree(obj).ToList();
+            var was = tree.Where(g => g.running).ToList();
+            change();
+            foreach (var g in tree)
+                Refresh(g, was.Contains(g));
+        }
+
         internal static void Refresh(GameObject g, bool wasRunning)
         {
             foreach (var m in g.components.OfType<MonoBehaviour>().ToList())
@@ -180,12 +190,7 @@ namespace UnityEngine
         {
             if (obj.destroyed)
                 return;
-            var tree = Tree(obj).ToList();
-            var was = tree.Where(g => g.running).ToList();
-            foreach (var g in tree)
-                g.destroyed = true;
-            foreach (var g in tree)
-                Refresh(g, was.Contains(g));
+            Change(obj, () => Tree(obj).ToList().ForEach(g => g.destroyed = true));
             if (obj.transform.parent == null)
                 roots.Remove(obj);
             else

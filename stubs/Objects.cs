@@ -87,13 +87,8 @@ namespace UnityEngine
         /// <summary>Awake and OnEnable, or OnDisable with the coroutines stopped, down the hierarchy.</summary>
         public void SetActive(bool value)
         {
-            if (activeSelf == value)
-                return;
-            var tree = Engine.Tree(this).ToList();
-            var was = tree.Where(g => g.running).ToList();
-            activeSelf = value;
-            foreach (var g in tree)
-                Engine.Refresh(g, was.Contains(g));
+            if (activeSelf != value)
+                Engine.Change(this, () => activeSelf = value);
         }
 
         public void SendMessage(string methodName, object value)
