@@ -10,9 +10,11 @@ public class JobTests
 {
 	static SaveState Stored => Helper.Deserialize<SaveState>(Helper.DecryptString(PlayerPrefs.GetString("savefile1")));
 
-	static AudioSource Source(Func<string, bool> name) => AudioManager.instance.sounds.First(s => name(s.name)).source;
+	static AudioSource Source(string name) => AudioManager.instance.sounds.First(s => s.name == name).source;
 
-	static bool LevelThemePlaying => AudioManager.instance.sounds.Any(s => s.name.StartsWith("Level") && s.source.isPlaying);
+	static AudioSource PlayingLevelTheme => AudioManager.instance.sounds.Where(s => s.name.StartsWith("Level")).Select(s => s.source).FirstOrDefault(s => s.isPlaying);
+
+	static bool LevelThemePlaying => PlayingLevelTheme != null;
 
 	[Fact]
 	public void Splash_LogoFadesAndTheMenuOpensWithTheManagersReady()
@@ -93,7 +95,7 @@ public class JobTests
 	{
 		Play.Start();
 		Play.ToMenu();
-		var menuTheme = Source(n => n == "mainmenutheme");
+		var menuTheme = Source("mainmenutheme");
 		Assert.True(menuTheme.isPlaying);
 		Play.Do("click MusicOn");
 		Assert.False(Stored.musicOn);
@@ -147,7 +149,7 @@ public class JobTests
 		Assert.Equal(0, Play.Save.currentScore);
 		Assert.False(Play.Save.OverTimeOn);
 		Assert.True(LevelThemePlaying);
-		Assert.False(Source(n => n == "mainmenutheme").isPlaying);
+		Assert.False(Source("mainmenutheme").isPlaying);
 
 		Play.Do("wait 1.1");
 		Assert.Equal("Go !", Play.Text("GameStart"));
@@ -266,12 +268,12 @@ public class JobTests
 		Play.Do("click PressPause");
 		var left = Play.Text("TimeText");
 		Assert.Equal(0f, Time.timeScale);
-		Assert.Equal(0.2f, AudioManager.instance.sounds.First(s => s.name.StartsWith("Level") && s.source.isPlaying).source.volume);
+		Assert.Equal(0.2f, PlayingLevelTheme.volume);
 		Play.Do("wait 3");
 		Assert.Equal(left, Play.Text("TimeText"));
 		Play.Do("click ResumeGame");
 		Assert.Equal(1f, Time.timeScale);
-		Assert.Equal(1f, AudioManager.instance.sounds.First(s => s.name.StartsWith("Level") && s.source.isPlaying).source.volume);
+		Assert.Equal(1f, PlayingLevelTheme.volume);
 
 		Play.Do("wait 1", "click PressPause", "click QuitGame");
 		Assert.Equal("Ready ?", Play.Text("GameStart"));
