@@ -202,6 +202,7 @@ public class GameOver : MonoBehaviour
 		}
 		else
 		{
+			gameObject.SetActive(true);
 			AdBonusText.text = "Ad bonus \n \n \n Something went wrong, must've canceled the ad?";
 		}
 	}

@@ -58,7 +58,7 @@ namespace UnityEngine
             return obj;
         }
 
-        /// <summary>One frame: physics and triggers, Start, Update, coroutines and invokes, then the
+        /// <summary>One frame: a shown ad's result, physics and triggers, Start, Update, coroutines and invokes, then the
         /// destroys and the scene load that fall due.</summary>
         public static void Step()
         {
@@ -67,6 +67,7 @@ namespace UnityEngine
             time += Time.deltaTime;
             Time.time = (float)time;
             Time.realtimeSinceStartup += frame;
+            Advertisement.Close();
             Physics();
             var behaviours = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (var m in behaviours)

@@ -1,6 +1,6 @@
 // Stand-ins for the Unity Ads and Google Play Games plug-ins, not those services: no ad is shown
 // and no one signs in to a server. An ad finishes unless the host sets another result for the next
-// one; sign-in succeeds unless the host refuses it; reports are recorded and the Show...UI calls
+// one, and its result comes back at the next frame, after Show's caller has returned; sign-in succeeds unless the host refuses it; reports are recorded and the Show...UI calls
 // print them.
 using System;
 using System.Collections.Generic;
@@ -28,17 +28,28 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId) => isInitialized;
 
+        static Action closed;
+
         public static void Show(string placementId, ShowOptions showOptions)
         {
             var result = nextResult;
             nextResult = ShowResult.Finished;
             Debug.Log("Ad " + placementId + ": " + result);
-            showOptions.resultCallback?.Invoke(result);
+            closed = () => showOptions.resultCallback?.Invoke(result);
+        }
+
+        /// <summary>The ad closes: its result is handed back.</summary>
+        internal static void Close()
+        {
+            var callback = closed;
+            closed = null;
+            callback?.Invoke();
         }
 
         internal static void Reset()
         {
             isInitialized = false;
+            closed = null;
             nextResult = ShowResult.Finished;
         }
     }

@@ -232,9 +232,9 @@ public class RuleTests
 
 		Play.Do("key escape", "click OnPlayClick", "wait 63");
 		Advertisement.nextResult = ShowResult.Skipped;
-		var panel = UnityEngine.Object.FindObjectOfType<GameOver>();
 		Play.Do("click WatchAd");
-		Assert.StartsWith("Ad bonus \n \n \n Something went wrong", panel.AdBonusText.text);
+		Assert.StartsWith("Ad bonus \n \n \n Something went wrong", Play.Text("AdBonusText"));
+		Assert.NotNull(Play.Find<Button>("Replay"));
 		Assert.Null(Play.Find<LogicManager>("LogicManager"));
 		Assert.True(Play.Save.OverTimeOn);
 	}
