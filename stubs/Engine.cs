@@ -58,8 +58,8 @@ namespace UnityEngine
             return obj;
         }
 
-        /// <summary>One frame: a shown ad's result, physics and triggers, Start, Update, coroutines and invokes, then the
-        /// destroys and the scene load that fall due.</summary>
+        /// <summary>One frame: a shown ad's result, physics and triggers, Start, Update, coroutines
+        /// and invokes, then the destroys and the scene load that fall due.</summary>
         public static void Step()
         {
             frameCount++;

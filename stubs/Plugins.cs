@@ -1,7 +1,7 @@
 // Stand-ins for the Unity Ads and Google Play Games plug-ins, not those services: no ad is shown
 // and no one signs in to a server. An ad finishes unless the host sets another result for the next
-// one, and its result comes back at the next frame, after Show's caller has returned; sign-in succeeds unless the host refuses it; reports are recorded and the Show...UI calls
-// print them.
+// one, and the result comes back at the next frame, after Show's caller has returned; sign-in
+// succeeds unless the host refuses it; reports are recorded and the Show...UI calls print them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
