@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -13,6 +14,11 @@ public class AchievementService : MonoBehaviour
     public bool IsConnectedToGoogleServices = false;
 
     public SaveState saveState;
+
+    /// <summary>
+    /// Achievements whose report succeeded in this run.
+    /// </summary>
+    HashSet<string> reported = new HashSet<string>();
 
     void Start()
     {
@@ -48,49 +54,52 @@ public class AchievementService : MonoBehaviour
     }
 
     /// <summary>
-    /// Each check is an exact equality, so a milestone is reported only on frames where the counter
-    /// sits on that value; a counter that jumps past it never reports. While it sits there, the
-    /// report repeats every frame.
+    /// A milestone counts once the counter reaches or passes its value. It is reported every frame
+    /// until a report succeeds, so one reached before sign-in is granted once signed in.
     /// </summary>
     void CheckForAchievementsProgress()
     {
-        if (saveState.adsWatched == 1)
-            Social.ReportProgress("ACHIEVEMENT_ID_AD_TOTAL_ONE", 100.0f, (success) => { });
-        if (saveState.adsWatched == 50)
-            Social.ReportProgress("ACHIEVEMENT_ID_AD_TOTAL_50", 100.0f, (success) => { });
-        if (saveState.adsWatched == 500)
-            Social.ReportProgress("ACHIEVEMENT_ID_AD_TOTAL_500", 100.0f, (success) => { });
-        if (saveState.gamesPlayed == 1)
-            Social.ReportProgress("ACHIEVEMENT_ID_GAMES_TOTAL_ONE", 100.0f, (success) => { });
-        if (saveState.gamesPlayed == 50)
-            Social.ReportProgress("ACHIEVEMENT_ID_GAME_TOTAL_50", 100.0f, (success) => { });
-        if (saveState.gamesPlayed == 500)
-            Social.ReportProgress("ACHIEVEMENT_ID_GAME_TOTAL_500", 100.0f, (success) => { });
-        if (saveState.orbsSliced == 5000)
-            Social.ReportProgress("ACHIEVEMENT_ID_ORBS_TOTAL_FIVE_THOUSAND", 100.0f, (success) => { });
-        if (saveState.orbsSliced == 50000)
-            Social.ReportProgress("ACHIEVEMENT_ID_ORBS_TOTAL_50K", 100.0f, (success) => { });
-        if (saveState.orbsSliced == 500000)
-            Social.ReportProgress("ACHIEVEMENT_ID_ORBS_TOTAL_500K", 100.0f, (success) => { });
-        if (saveState.powerUpsActivated == 250)
-            Social.ReportProgress("ACHIEVEMENT_ID_BOOSTERS_TOTAL_250", 100.0f, (success) => { });
-        if (saveState.powerUpsActivated == 2500)
-            Social.ReportProgress("ACHIEVEMENT_ID_BOOSTERS_TOTAL_2500", 100.0f, (success) => { });
-        if (saveState.powerUpsActivated == 25000)
-            Social.ReportProgress("ACHIEVEMENT_ID_BOOSTERS_TOTAL_25K", 100.0f, (success) => { });
-        if (saveState.bladesUnlocked == 2)
-            Social.ReportProgress("ACHIEVEMENT_ID_BLADES_TOTAL_TWO", 100.0f, (success) => { });
-        if (saveState.bladesUnlocked == 5)
-            Social.ReportProgress("ACHIEVEMENT_ID_BLADES_TOTAL_FIVE", 100.0f, (success) => { });
-        if (saveState.bladesUnlocked == 10)
-            Social.ReportProgress("ACHIEVEMENT_ID_BLADES_TOTAL_TEN", 100.0f, (success) => { });
-        // Only combo 8 is checked, so a max combo that passes 8 without landing on it is never
-        // reported.
-        if (saveState.maxCombo == 8)
-            Social.ReportProgress("ACHIEVEMENT_ID_COMBO_TOTAL_EIGHT", 100.0f, (success) => { });
-        if (saveState.bladesUnlocked == 12)
-            Social.ReportProgress("ACHIEVEMENT_ID_BLADES_TOTAL_TWELVE", 100.0f, (success) => { });
-        if (saveState.bladesUnlocked == 20)
-            Social.ReportProgress("ACHIEVEMENT_ID_BLADES_TOTAL_TWENTY", 100.0f, (success) => { });
+        if (saveState.adsWatched >= 1)
+            ReportAchievement("ACHIEVEMENT_ID_AD_TOTAL_ONE");
+        if (saveState.adsWatched >= 50)
+            ReportAchievement("ACHIEVEMENT_ID_AD_TOTAL_50");
+        if (saveState.adsWatched >= 500)
+            ReportAchievement("ACHIEVEMENT_ID_AD_TOTAL_500");
+        if (saveState.gamesPlayed >= 1)
+            ReportAchievement("ACHIEVEMENT_ID_GAMES_TOTAL_ONE");
+        if (saveState.gamesPlayed >= 50)
+            ReportAchievement("ACHIEVEMENT_ID_GAME_TOTAL_50");
+        if (saveState.gamesPlayed >= 500)
+            ReportAchievement("ACHIEVEMENT_ID_GAME_TOTAL_500");
+        if (saveState.orbsSliced >= 5000)
+            ReportAchievement("ACHIEVEMENT_ID_ORBS_TOTAL_FIVE_THOUSAND");
+        if (saveState.orbsSliced >= 50000)
+            ReportAchievement("ACHIEVEMENT_ID_ORBS_TOTAL_50K");
+        if (saveState.orbsSliced >= 500000)
+            ReportAchievement("ACHIEVEMENT_ID_ORBS_TOTAL_500K");
+        if (saveState.powerUpsActivated >= 250)
+            ReportAchievement("ACHIEVEMENT_ID_BOOSTERS_TOTAL_250");
+        if (saveState.powerUpsActivated >= 2500)
+            ReportAchievement("ACHIEVEMENT_ID_BOOSTERS_TOTAL_2500");
+        if (saveState.powerUpsActivated >= 25000)
+            ReportAchievement("ACHIEVEMENT_ID_BOOSTERS_TOTAL_25K");
+        if (saveState.bladesUnlocked >= 2)
+            ReportAchievement("ACHIEVEMENT_ID_BLADES_TOTAL_TWO");
+        if (saveState.bladesUnlocked >= 5)
+            ReportAchievement("ACHIEVEMENT_ID_BLADES_TOTAL_FIVE");
+        if (saveState.bladesUnlocked >= 10)
+            ReportAchievement("ACHIEVEMENT_ID_BLADES_TOTAL_TEN");
+        if (saveState.maxCombo >= 8)
+            ReportAchievement("ACHIEVEMENT_ID_COMBO_TOTAL_EIGHT");
+        if (saveState.bladesUnlocked >= 12)
+            ReportAchievement("ACHIEVEMENT_ID_BLADES_TOTAL_TWELVE");
+        if (saveState.bladesUnlocked >= 20)
+            ReportAchievement("ACHIEVEMENT_ID_BLADES_TOTAL_TWENTY");
+    }
+
+    void ReportAchievement(string achievementID)
+    {
+        if (!reported.Contains(achievementID))
+            Social.ReportProgress(achievementID, 100.0f, (success) => { if (success) reported.Add(achievementID); });
     }
 }

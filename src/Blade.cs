@@ -12,7 +12,7 @@ public class Blade : MonoBehaviour
     public GameObject[] blades;
 
     /// <summary>
-    /// Static, so the count is shared by every Blade and outlives scene reloads.
+    /// Static, so the count is shared by every Blade; Start zeroes what a round left behind.
     /// </summary>
     public static int comboCount = 0;
     bool isComboOn = false;
@@ -32,9 +32,13 @@ public class Blade : MonoBehaviour
     public GameObject criticalText;
     float testZposition;
     private static float velocity;
+    IEnumerator loseComboTime;
+    IEnumerator removeComboText;
+    IEnumerator removeCritText;
 
     void Start()
     {
+        comboCount = 0;
         testZposition = criticalText.gameObject.transform.position.z;
         saveState = SaveManager.Instance.saveState;
 
@@ -91,9 +95,8 @@ public class Blade : MonoBehaviour
         {
             Vector2 newPosition = cam.ScreenToWorldPoint(Input.mousePosition);
             rb.position = newPosition;
-            // Speed in world units per second, divided by the fixed step even though this runs in
-            // Update.
-            velocity = (newPosition - previousPosition).magnitude / Time.fixedDeltaTime;
+            // Speed in world units per second over this frame.
+            velocity = (newPosition - previousPosition).magnitude / Time.deltaTime;
             // Set after moving, so the next frame measures from here.
             previousPosition = rb.position;
             if (velocity > minCuttingVelocity)
@@ -132,9 +135,9 @@ public class Blade : MonoBehaviour
                 CalculateCriticalHit();
                 comboCount++;
 
-                // Each hit starts its own 0.25 s timer; whichever finishes first zeroes the count,
-                // so a combo needs hits within 0.25 s of the first.
-                StartCoroutine(LoseComboTime());
+                // Each hit restarts the 0.25 s timer that zeroes the count, so a combo goes on while
+                // each hit comes within 0.25 s of the one before.
+                loseComboTime = RestartTimer(loseComboTime, LoseComboTime());
 
                 if (comboCount >= 3)
                 {
@@ -158,7 +161,7 @@ public class Blade : MonoBehaviour
                     saveState.maxCombo = CheckForMaxCombo(comboCount);
 
                     comboEnded = true;
-                    StartCoroutine(RemoveComboText(2.0f));
+                    removeComboText = RestartTimer(removeComboText, RemoveComboText(2.0f));
                 }
             }
 
@@ -203,10 +206,8 @@ public class Blade : MonoBehaviour
             {
                 saveState.currentScore += critGain;
             }
-            // StopCoroutine with a new enumerator does not stop the running one, so an earlier
-            // timer can hide the text early.
-            StopCoroutine(RemoveCritText(2.0f));
-            StartCoroutine(RemoveCritText(2.0f));
+            // The running timer is stopped, so an earlier crit cannot hide this text early.
+            removeCritText = RestartTimer(removeCritText, RemoveCritText(2.0f));
         }
     }
 
@@ -214,6 +215,19 @@ public class Blade : MonoBehaviour
     {
         yield return new WaitForSeconds(timeToWait);
         criticalText.SetActive(false);
+    }
+
+    /// <summary>
+    /// Stops the running timer, if any, and starts the new one, which it returns.
+    /// </summary>
+    IEnumerator RestartTimer(IEnumerator running, IEnumerator timer)
+    {
+        if (running != null)
+        {
+            StopCoroutine(running);
+        }
+        StartCoroutine(timer);
+        return timer;
     }
 
     IEnumerator LoseComboTime()

@@ -146,7 +146,7 @@ public class GameOver : MonoBehaviour
 
 	/// <summary>
 	/// The bonus is marked used and saved before the ad result is known. A cancelled or unavailable
-	/// ad still uses up this round's bonus.
+	/// ad still uses up this round's bonus. The panel hides only while an ad is shown.
 	/// </summary>
 	public void WatchAd()
 	{
@@ -155,10 +155,15 @@ public class GameOver : MonoBehaviour
 
 		if (Advertisement.IsReady("rewardedVideo"))
 		{
+			gameObject.SetActive(false);
 			Advertisement.Show("rewardedVideo", new ShowOptions() { resultCallback = HandleAdResult });
 		}
+		else
+		{
+			watchAdButton.gameObject.SetActive(false);
+			AdBonusText.text = "Ad bonus \n \n \n No ads currently available";
+		}
 		SaveManager.Instance.Save();
-		gameObject.SetActive(false);
 
 	}
 

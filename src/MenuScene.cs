@@ -56,11 +56,10 @@ public class MenuScene : MonoBehaviour
 	{
 		ExitGame();
 
-		// Checked every frame: with music off, StopAllSounds silences every sound each frame,
-		// effects included.
+		// Checked every frame: with music off, the menu theme is stopped and effects play on.
 		if (!saveState.musicOn)
 		{
-			audioManager.StopAllSounds();
+			audioManager.Stop("mainmenutheme");
 			return;
 		}
 	}

@@ -67,7 +67,8 @@ public class PauseScript : MonoBehaviour {
 	public void ResumeGame()
 	{
 		pauseMenuUI.SetActive(false);
-		Time.timeScale = 1f;
+		// Slow motion, if still on, goes on at its own scale.
+		Time.timeScale = saveState.slowMotionOn ? 0.6f : 1f;
 		isPaused = false;
 		pausePressed = false;
 		pauseButton.SetActive(true);

@@ -26,11 +26,6 @@ namespace UnityEngine
             var p = position - transform.position;
             return new Vector3(p.x * pixelsPerUnit + width / 2, p.y * pixelsPerUnit + height / 2, p.z);
         }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            return new Vector3(position.x / width, position.y / height, position.z);
-        }
     }
 
     public enum ForceMode2D { Force, Impulse }

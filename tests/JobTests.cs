@@ -383,15 +383,19 @@ public class JobTests
 
 		Play.Do("click OnShopClick");
 		var container = Play.Find<ShopInteraction>("BladesContainer").transform;
+		var follower = Play.Find<FollowObject>("FollowObject").transform;
 		var heights = new List<float>();
+		var followerHeights = new List<float>();
 		for (int i = 0; i < 40; i++)
 		{
 			Play.Do("wait 0.1");
 			heights.Add(container.position.y);
+			followerHeights.Add(follower.position.y);
 		}
 		Assert.InRange(heights.Min(), -1.5f, -1.3f);
 		Assert.InRange(heights.Max(), 1.3f, 1.5f);
-		Assert.Equal(5f, Play.Find<FollowObject>("FollowObject").transform.position.z, 1);
+		Assert.InRange(followerHeights.Max(), 1f, 1.5f);
+		Assert.Equal(5f, follower.position.z, 1);
 
 		Play.Do("click OnBackClick", "click OnPlayClick", "wait 63");
 		var glows = UnityEngine.Object.FindObjectsOfType<RandomColor>().Where(r => r.name == "Glow").Select(r => r.random).ToList();

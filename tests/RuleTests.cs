@@ -273,7 +273,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void SignInRefused_MenuShowsTheErrorPopUpsAndNothingIsReported()
+	public void SignInRefused_MenuShowsTheErrorPopUpsAndMilestonesWaitForASignIn()
 	{
 		Play.Start();
 		GooglePlayGames.PlayGamesPlatform.signInRefused = true;
@@ -286,5 +286,11 @@ public class RuleTests
 		Play.Save.gamesPlayed = 1;
 		Play.Do("wait 0.1");
 		Assert.Empty(Social.achievements);
+
+		Play.Save.gamesPlayed = 2;
+		SaveManager.Instance.Save();
+		Play.Start(keepSave: true);
+		Play.Do("wait 0.1");
+		Assert.Contains("ACHIEVEMENT_ID_GAMES_TOTAL_ONE", Social.achievements);
 	}
 }
