@@ -77,12 +77,12 @@ public class ShopInteraction : MonoBehaviour
         {
             // A per-iteration copy is needed because the lambda captures variables. Capturing
             // currentIndex itself would give every button its final value, the child count.
-            int tempy = currentIndex;
+            int bladeIndex = currentIndex;
             var theButton = child.GetComponent<Button>();
 
             theButton.onClick.AddListener(() =>
             {
-                OnBladeSelect(tempy);
+                OnBladeSelect(bladeIndex);
             });
 
             currentIndex += 1;
@@ -99,9 +99,9 @@ public class ShopInteraction : MonoBehaviour
     public bool BuyBlade(int index,int[] cost)
     {
         // The order red, blue, yellow matches the cost columns.
-        int[] tempyCostz = { saveState.redColor, saveState.blueColor, saveState.yellowColor };
+        int[] balances = { saveState.redColor, saveState.blueColor, saveState.yellowColor };
 
-        if(tempyCostz[0] >= cost[0] && tempyCostz[1] >= cost[1] && tempyCostz[2] >= cost[2])
+        if(balances[0] >= cost[0] && balances[1] >= cost[1] && balances[2] >= cost[2])
         {
             saveState.redColor -= cost[0];
             saveState.blueColor -= cost[1];
@@ -289,11 +289,11 @@ public class ShopInteraction : MonoBehaviour
     {
         // The offset is rebuilt from startPos each frame rather than added up, so the position
         // never drifts.
-        Vector3 tempyyy = startPos;
+        Vector3 position = startPos;
 
-        tempyyy.y += delta * Mathf.Sin(Time.time * speed);   //Moving up and down
+        position.y += delta * Mathf.Sin(Time.time * speed);   //Moving up and down
 
-        transform.position = tempyyy;
+        transform.position = position;
 
         // On Android, Unity reports the back button as Escape.
         if (Input.GetKeyDown(KeyCode.Escape))
@@ -709,28 +709,28 @@ public class ShopInteraction : MonoBehaviour
     /// </summary>
     public void SetColorCurrencyValuesText()
     {
-        foreach (Text tempyyy in colorCurrency)
+        foreach (Text text in colorCurrency)
         {
-            switch (tempyyy.name)
+            switch (text.name)
             {
                 case "TextRedColor":
 
-                    tempyyy.text = saveState.redColor.ToString();
+                    text.text = saveState.redColor.ToString();
 
                     break;
                 case "TextBlueColor":
 
-                    tempyyy.text = saveState.blueColor.ToString();
+                    text.text = saveState.blueColor.ToString();
 
                     break;
                 case "TextYellowColor":
 
-                    tempyyy.text = saveState.yellowColor.ToString();
+                    text.text = saveState.yellowColor.ToString();
 
                     break;
                 default:
 
-                    tempyyy.text = "0";
+                    text.text = "0";
 
                     break;
 
@@ -859,8 +859,7 @@ public class ShopInteraction : MonoBehaviour
             // Counted when the ad is started, before any result, so skipped or failed ads count
             // too.
             saveState.adsWatched += 1;
-            var tempy = new ShowOptions { resultCallback = HandleAdResult };
-            Advertisement.Show("rewardedVideo", tempy);
+            Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = HandleAdResult });
         }
         else
         {
