@@ -30,7 +30,7 @@ public class Blade : MonoBehaviour
     
     public GameObject comboText;
     public GameObject criticalText;
-    float testZposition;
+    float textZPosition;
     private static float velocity;
     IEnumerator loseComboTime;
     IEnumerator removeComboText;
@@ -39,7 +39,7 @@ public class Blade : MonoBehaviour
     void Start()
     {
         comboCount = 0;
-        testZposition = criticalText.gameObject.transform.position.z;
+        textZPosition = criticalText.gameObject.transform.position.z;
         saveState = SaveManager.Instance.saveState;
 
         audioManager = FindObjectOfType<AudioManager>();
@@ -150,7 +150,7 @@ public class Blade : MonoBehaviour
                     if (comboCount == 3)
                     {
                         comboText.transform.position = new Vector3(gameObject.transform.position.x, 
-                            gameObject.transform.position.y, testZposition);
+                            gameObject.transform.position.y, textZPosition);
                     }
                     comboText.gameObject.GetComponent<UnityEngine.UI.Text>().text = "Combo! X" + comboCount.ToString();
 
@@ -194,7 +194,7 @@ public class Blade : MonoBehaviour
         if (critChance == 0)
         {
             criticalText.transform.position = new Vector3(gameObject.transform.position.x,
-                            gameObject.transform.position.y, testZposition);
+                            gameObject.transform.position.y, textZPosition);
             criticalText.GetComponent<UnityEngine.UI.Text>().text = "Critical! +" + critGain.ToString();
             criticalText.SetActive(true);
             // A crit adds the gain its text shows; the multiplier doubles it, as in Fruit.AddScore.
