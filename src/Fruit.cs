@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -80,15 +79,14 @@ public class Fruit : MonoBehaviour
     {
         var scoreGain = SetScoreGainForBlade();
         //Random gain color crvena/zuta/plava
-        List<int> myList = new List<int> { saveState.redColor, saveState.blueColor, saveState.yellowColor };
-        int mSelectedIndexColor = Random.Range(0, myList.Count);
+        int colorIndex = Random.Range(0, 3);
 
         // One slice in three awards a colour.
         var bladeRandomColorGain = Random.Range(0, 3);
         if (bladeRandomColorGain == 0)
         {
 
-            switch (mSelectedIndexColor)
+            switch (colorIndex)
             {
                 case 0:
                     saveState.redColor += 1;
