@@ -77,7 +77,7 @@ public class Fruit : MonoBehaviour
     
     void AddScore()
     {
-        var scoreGain = SetScoreGainForBlade();
+        var scoreGain = GetScoreGainForBlade();
         //Random gain color crvena/zuta/plava
         int colorIndex = Random.Range(0, 3);
 
@@ -143,7 +143,7 @@ public class Fruit : MonoBehaviour
         }
     }
 
-    public int SetScoreGainForBlade()
+    public int GetScoreGainForBlade()
     {
         // Base gain is 1 point for blades not listed.
         var scoreGain = 1;

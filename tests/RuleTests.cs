@@ -22,7 +22,7 @@ public class RuleTests
 		{
 			Play.Save.activeBladeName = Blades[i];
 			Play.Save.slowMotionOn = false;
-			Assert.Equal(gains[i], fruit.SetScoreGainForBlade());
+			Assert.Equal(gains[i], fruit.GetScoreGainForBlade());
 			Assert.Equal(critGains[i], blade.GetCritGainForBlade());
 			Assert.Equal(16, blade.GetCritChanceForBlade(16));
 			Play.Save.slowMotionOn = true;
